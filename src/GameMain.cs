@@ -302,7 +302,7 @@ public class GameMain : MonoBehaviour
             userdata.speedDoubleTime--;
             uiMain._BottomPanels[0]._GainItemList[1].UpdateGainText();
         }
-        else if (userdata.speedDoubleTime < 0)
+        else if (userdata.speedDoubleTime <= 0)
         {
             userdata.speedDoubleTime = 0;
             userdata.SaveAsync();
@@ -317,7 +317,7 @@ public class GameMain : MonoBehaviour
         {
             userdata.revenueDoubleTime--;
             uiMain._BottomPanels[0]._GainItemList[2].UpdateGainText();
-        } else if(userdata.revenueDoubleTime < 0)
+        } else if(userdata.revenueDoubleTime <= 0)
         {
             userdata.revenueDoubleTime = 0;
             userdata.SaveAsync();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 using LitJson;
 
 [System.Serializable]
@@ -67,4 +68,53 @@ public class ShopInfo{
 	public string pricetext;
 	public int multiple;
 	public int price;
+}
+
+[System.Serializable]
+/// <summary>
+/// 增益信息 value为增益的秒数
+/// </summary>
+public class GainInfo{
+	public int id;
+	public string cnname;
+	public string enname;
+	public string buttext;
+	public float value;
+}
+
+/// <summary>
+/// 游戏数据 从Resources/Data读取
+/// </summary>
+public class GameResInfo
+{
+	public enum GainStoreKind { RemoveADS }
+	public enum BuffStoreKind { Tapx6, SpeedDouble, RevenueDouble }
+
+	public static GameResInfo instance;
+
+	public List<BallBodyData> BallBodyData;
+	public List<BigBallBodyData> BigBallBodyData;
+	public List<CompanyData> CompanyData;
+	public List<ShopInfo> ShopInfo;
+	public List<GainInfo> GainInfo;
+	public Dictionary<string, GameLanguageData> GameLanguageDataDIC = new Dictionary<string, GameLanguageData>();
+
+	public static void Init()
+	{
+		instance = new GameResInfo();
+		instance.BallBodyData = Load<BallBodyData>("BallBodyData");
+		instance.BigBallBodyData = Load<BigBallBodyData>("BigBallBodyData");
+		instance.CompanyData = Load<CompanyData>("CompanyData");
+		instance.ShopInfo = Load<ShopInfo>("ShopInfo");
+		instance.GainInfo = Load<GainInfo>("GainInfo");
+		foreach (GameLanguageData data in Load<GameLanguageData>("GameLanguageData"))
+		{
+			instance.GameLanguageDataDIC[data.id] = data;
+		}
+	}
+
+	static List<T> Load<T>(string name)
+	{
+		return JsonMapper.ToObject<List<T>>(Resources.Load<TextAsset>("Data/" + name).text);
+	}
 }

@@ -126,7 +126,7 @@ public class UIMain : MonoBehaviour {
 
         // Tall screens: the top panel grows by 100 and moves down 50, the center shrinks by 150,
         // and the bottom grows by 50, so the three still fill the same height.
-        if (GameMain.instance.m_ResLvingPowerType == ResolvingPowerType.FullMobile ||
+        if (GameMain.instance.m_ResLvingPowerType == ResolvingPowerType.IphoneX ||
             GameMain.instance.m_ResLvingPowerType == ResolvingPowerType.GooglePixel ||
             GameMain.instance.m_ResLvingPowerType == ResolvingPowerType.AndroidAllScreen)
         {
