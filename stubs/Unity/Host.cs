@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -294,7 +295,8 @@ namespace UnityEngine
             }
             foreach (Transform child in go.transform.children.ToArray())
             {
-                ShowTree(child.gameObject, path + "/" + child.name, cam, sb);
+                bool shared = go.transform.children.Count(s => s.name == child.name) > 1;
+                ShowTree(child.gameObject, path + "/" + child.name + (shared ? "[" + SameNameIndex(child) + "]" : ""), cam, sb);
             }
         }
 
