@@ -145,6 +145,8 @@ public static class Scene
         ball._RigidBody.gravityScale = 0;
         ball._CCollider = go.AddComponent<CircleCollider2D>();
         ball._CCollider.radius = radius;
+        // The prefab's speed: UIPerstigeTipsPanel leaves a new big ball at it.
+        ball._Force = big ? 3.5f : 3f;
         return go;
     }
 
@@ -264,7 +266,9 @@ public static class Scene
         ui._GameGoldPanel.SetActive(false);
 
         // The tutorial pointer and its masks (shown by the game while the tutorial runs).
-        ui.m_Tips = Img("Tips", c, 0, 0, 120, 120).transform;
+        // The pointer is a sprite, so that show prints where it points.
+        ui.m_Tips = UI("Tips", c, 0, 0, 120, 120).transform;
+        ui.m_Tips.gameObject.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Textures/UI/Finger");
         ui.m_Tips.gameObject.SetActive(false);
         ui.m_TopMask = Img("TopMask", c, 0, halfH - 150, 1080, 300).gameObject;
         ui.m_BottomMask = Img("BottomMask", c, 0, -halfH + 260, 1080, 520).gameObject;
