@@ -158,10 +158,11 @@ public class UIMain : MonoBehaviour {
 		_LevelText.text = userdata.level + " Level";
         _CollectButText.text = GameMain.instance.GetGameLanguageText("Collect") + "\n" + GameMain.instance.GetCompanyStr(GameMain.instance._CurrentGold, GameMain.instance._CurrentGoldIndex);
 
-        // Guards the division below against a zero total HP on a fresh save.
+        // Guards the division below against a zero total HP on a fresh save. Reads the saved values:
+        // WorldRoot restores them only in its own Start, after this one.
         if (userdata._CurrentHitDamage != 0 && userdata._SquareTotalHP != 0)
-            _LevelSlider.value = MathfExpand.CompareMax(GameMain.worldRoot._CurrentHitDamage, GameMain.worldRoot._CurrentHitDamageIndex,
-                GameMain.worldRoot._LifeSquareTotalHPIndex) / GameMain.worldRoot._LifeSquareTotalHP;
+            _LevelSlider.value = MathfExpand.CompareMax(userdata._CurrentHitDamage, userdata._CurrentHitDamageIndex,
+                userdata._SquareTotalHPIndex) / userdata._SquareTotalHP;
     }
 
     /// <summary>
