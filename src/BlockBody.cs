@@ -55,6 +55,7 @@ public class BlockBody : BlockParent {
 
             Damage = Damage * (1 + UserData.instance.temporaryMultiple + UserData.instance.currentMultiple);
             DamageIndex = MathfExpand.GetIndex(Damage, DamageIndex);
+            Damage = MathfExpand.AsFloat(Damage);
             GameMain.instance._CurrentGold = MathfExpand.ADD(GameMain.instance._CurrentGold, GameMain.instance._CurrentGoldIndex, Damage, DamageIndex);
             GameMain.instance._CurrentGoldIndex = MathfExpand.ADDIndex;
 
@@ -128,6 +129,7 @@ public class BlockBody : BlockParent {
 
         Damage = Damage * (1 + UserData.instance.temporaryMultiple + UserData.instance.currentMultiple); 
         DamageIndex =  MathfExpand.GetIndex (Damage,DamageIndex);
+        Damage = MathfExpand.AsFloat(Damage);
         GameMain.instance._CurrentGold = MathfExpand.ADD(GameMain.instance._CurrentGold, GameMain.instance._CurrentGoldIndex, Damage, DamageIndex);
         GameMain.instance._CurrentGoldIndex = MathfExpand.ADDIndex;
         
