@@ -9,7 +9,7 @@ public class FPSCounter
     public FPSCounter()
     {
         fps = 0;
-        int frameRendered = 0;
+        int frameRendered = Time.renderedFrameCount;
         float time = Time.realtimeSinceStartup;
         updater = new GameBasic.TimedAction(() => {
            
