@@ -362,6 +362,7 @@ public static class Scene
         BezierBase bezier = coin.AddComponent<BezierBase>();
         bezier._Rig2D = coin.AddComponent<Rigidbody2D>();
         bezier._Rig2D.simulated = false;
+        coin.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Textures/UI/GoldCoin");
         bezier.m_Trail = Obj("Trail", coin.transform);
         wr.m_GoldEffectPrefab = bezier;
         Host.AsAsset(coin);
