@@ -160,10 +160,7 @@ public static class Program
                 GameObject go = Find(rest.Substring(0, cut).Trim());
                 if (go != null)
                 {
-                    Host.PointerDown(go);
-                    Host.Play(seconds);
-                    Host.PointerUp(go);
-                    Press(go);
+                    Host.Click(go, seconds);
                 }
                 break;
             }
@@ -212,25 +209,6 @@ public static class Program
             default:
                 Error("unknown command: " + w[0]);
                 break;
-        }
-    }
-
-    /// <summary>After a hold: the Button's onClick if it is interactable and active, or the Toggle turned on.</summary>
-    static void Press(GameObject go)
-    {
-        if (!go.activeInHierarchy)
-        {
-            return;
-        }
-        Button button = go.GetComponent<Button>();
-        Toggle toggle = go.GetComponent<Toggle>();
-        if (button != null && button.interactable && button.enabled)
-        {
-            button.onClick.Invoke();
-        }
-        else if (toggle != null && toggle.interactable && toggle.enabled)
-        {
-            toggle.isOn = true;
         }
     }
 

@@ -234,13 +234,11 @@ namespace UnityEngine
     {
         public TouchPhase phase;
         public Vector2 position;
-        public int fingerId;
 
-        public Touch(TouchPhase phase, Vector2 position, int fingerId = 0)
+        public Touch(TouchPhase phase, Vector2 position)
         {
             this.phase = phase;
             this.position = position;
-            this.fingerId = fingerId;
         }
     }
 

@@ -156,10 +156,18 @@ namespace UnityEngine
             Pointer(go, EventTriggerType.PointerUp);
         }
 
-        public static void Click(GameObject go)
+        // Pointer down, one frame (or a hold of the given seconds), pointer up, then the button's click.
+        public static void Click(GameObject go, float holdSeconds = 0)
         {
             PointerDown(go);
-            Frame();
+            if (holdSeconds > 0)
+            {
+                Play(holdSeconds);
+            }
+            else
+            {
+                Frame();
+            }
             PointerUp(go);
             if (!go.activeInHierarchy)
             {

@@ -184,14 +184,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-
-        public void AddOptions(List<string> texts)
-        {
-            foreach (string text in texts)
-            {
-                options.Add(new OptionData(text));
-            }
-        }
     }
 
     public class ScrollRect : MonoBehaviour
