@@ -52,8 +52,8 @@ public class UIBottomPanelItem : MonoBehaviour
             }
         }
 
-        // A press that stays down for the full 0.5 s buys once; a release restarts the timer in
-        // down-effect mode, so the purchase branch is skipped.
+        // A press that stays down for the full 0.5 s buys once and clears the target; a release
+        // restarts the timer in down-effect mode, so the purchase branch is skipped.
         if (m_Timer.HasTarget() && m_Timer.ReachTarget())
         {
             if (!m_IsDownEffect)
@@ -97,6 +97,7 @@ public class UIBottomPanelItem : MonoBehaviour
                         }
                     }
                 }
+                SetTimerTarget(0f);
             }
             else
             {

@@ -150,6 +150,12 @@ public class JobTests : GameTest
         Host.Frame();
         Assert.Equal("Level3", Text(Item(1, 1) + "/Level"));
         Assert.Equal(1.15f * 1.15f, U.currentBallCost[1], 3);
+
+        Host.PointerDown(button); // a longer hold still buys once
+        Host.Play(2);
+        Host.PointerUp(button);
+        Host.Frame();
+        Assert.Equal("Level4", Text(Item(1, 1) + "/Level"));
     }
 
     [Fact]
