@@ -139,7 +139,7 @@ public class WorldRoot : MonoBehaviour
             _CurrentBigBallList.Add(null);
         }
 
-        // Ten per-finger slots, indexed by touch index; Update only reads touches while fewer than
+        // Ten per-finger slots, indexed by finger id; Update only reads touches while fewer than
         // ten are down.
         for (int i = 0; i < 10; i++)
         {
@@ -298,26 +298,26 @@ public class WorldRoot : MonoBehaviour
 
                 if (touch.phase == TouchPhase.Began)
                 {
-                    m_InputOrgie[i] = Input.GetTouch(i).position;
+                    m_InputOrgie[touch.fingerId] = Input.GetTouch(i).position;
                     
-                    HitClick(m_InputOrgie[i]);
+                    HitClick(m_InputOrgie[touch.fingerId]);
                 }
 
-                m_TouchTimer[i] += Time.deltaTime;
+                m_TouchTimer[touch.fingerId] += Time.deltaTime;
 
-                if (m_TouchTimer[i] >= 0.1f)
+                if (m_TouchTimer[touch.fingerId] >= 0.1f)
                 {
-                    HitClick(m_InputOrgie[i]);
+                    HitClick(m_InputOrgie[touch.fingerId]);
                     
-                    m_TouchTimer[i] = 0f;
+                    m_TouchTimer[touch.fingerId] = 0f;
                 }
 
-                // On release the slot is reset, so a finger reusing this index starts a fresh 0.1
+                // On release the slot is reset, so a finger reusing this id starts a fresh 0.1
                 // s repeat.
                 if (Input.GetTouch(i).phase == TouchPhase.Ended)
                 {
-                    m_TouchTimer[i] = 0;
-                    m_InputOrgie[i] = Vector2.zero;
+                    m_TouchTimer[touch.fingerId] = 0;
+                    m_InputOrgie[touch.fingerId] = Vector2.zero;
                 }
             }
         }

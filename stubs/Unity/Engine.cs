@@ -234,11 +234,13 @@ namespace UnityEngine
     {
         public TouchPhase phase;
         public Vector2 position;
+        public int fingerId;
 
-        public Touch(TouchPhase phase, Vector2 position)
+        public Touch(TouchPhase phase, Vector2 position, int fingerId = 0)
         {
             this.phase = phase;
             this.position = position;
+            this.fingerId = fingerId;
         }
     }
 

@@ -50,6 +50,21 @@ public class JobTests : GameTest
         Tap(World._squareParent.First(b => !b.gameObject.activeInHierarchy));
         Assert.Equal(before, Live.Select(HP).ToArray());
         Assert.Equal("Collect\n1", Collect);
+
+        // Two fingers down, the first lifted: the second keeps hitting where it touched.
+        Vector2 empty = Camera.main.WorldToScreenPoint(World._squareParent.First(b => !b.gameObject.activeInHierarchy).transform.position);
+        Vector2 pos = Camera.main.WorldToScreenPoint(block.transform.position);
+        Host.SetTouches(new Touch(TouchPhase.Began, empty, 0), new Touch(TouchPhase.Began, pos, 1));
+        Host.Frame();
+        Host.SetTouches(new Touch(TouchPhase.Ended, empty, 0), new Touch(TouchPhase.Stationary, pos, 1));
+        Host.Frame();
+        string hp = HP(block);
+        for (int frame = 0; frame < 20; frame++)
+        {
+            Host.SetTouches(new Touch(TouchPhase.Stationary, pos, 1));
+            Host.Frame();
+        }
+        Assert.True(int.Parse(HP(block)) < int.Parse(hp), "held finger stopped hitting at " + HP(block));
     }
 
     [Fact]
