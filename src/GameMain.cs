@@ -773,10 +773,10 @@ public class GameMain : MonoBehaviour
         // after the call, before any other MathfExpand use.
         userdata.gold = MathfExpand.ADD(userdata.gold, userdata.goldIndex, (_currentGold * doubel), _currentGoldIndex);
         userdata.goldIndex = MathfExpand.ADDIndex;
-        userdata.currentCollect = _currentGold;
-        userdata.currentCollectIndex = _currentGoldIndex;
         _currentGold = 0;
         _currentGoldIndex = 0;
+        userdata.currentCollect = _currentGold;
+        userdata.currentCollectIndex = _currentGoldIndex;
         userdata.SaveAsync();
 
         uiMain._BottomPanels[1].CheckBallItemButtonInfo();
