@@ -241,7 +241,7 @@ public class UIMain : MonoBehaviour {
         }
     }
     public void OpenEvaluatePanel() {
-        _EvaluatePanel.gameObject.SetActive(false);
+        _EvaluatePanel.gameObject.SetActive(true);
     }
     public void SwitchPerstigeTipsPanel(bool onoff)
     {
