@@ -32,6 +32,8 @@ public class UnityADSClass : MonoBehaviour {
 				jo = jc.GetStatic<UnityEngine.AndroidJavaObject>("currentActivity");
 				jo.Call("isLoaded", adPlace);
 				jo.Call("showAds", adPlace);
+				jo.Dispose();
+				jc.Dispose();
 				m_ADSPlaying = true;
 			}
 		}

@@ -6,7 +6,7 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         static bool reached, listening;
 
@@ -29,6 +29,11 @@ namespace UnityEngine
                 Answer("currAdStatus", "0");
                 VideosReady();
             }
+        }
+
+        // The stand-in holds no native reference, so there is nothing to release.
+        public void Dispose()
+        {
         }
 
         // The activity: its first reach, and every regained focus after it, report the rewarded videos ready.
