@@ -161,7 +161,7 @@ public class WorldRoot : MonoBehaviour
 
     /// <summary>
     /// Runs on every tick of m_GoldEffectTimeACT, launching one pooled coin per call. Once the
-    /// index has reached count, the action clears itself and the emission stops.
+    /// count-th coin is launched, the action clears itself and the emission stops.
     /// </summary>
     private void IsGoldEffectAct(int count, Vector2 startpos, Vector2 targetpos)
     {
@@ -171,8 +171,8 @@ public class WorldRoot : MonoBehaviour
        
         m_GoldEffectList[m_GoldEffectIndex].InitEmit(startpos, targetpos, null, Random.Range(0.4f, 0.7f));
 
-        // The index is only bounded by count, so count has to stay below the pool size of 50.
-        if (m_GoldEffectIndex < count)
+        // The index is only bounded by count, so count can be at most the pool size of 50.
+        if (m_GoldEffectIndex < count - 1)
         {
             m_GoldEffectIndex++;
         }
