@@ -753,7 +753,7 @@ public class GameMain : MonoBehaviour
     void OnLocalLoop()
     {
         // logic
-        mLogicScheduler.OnLoginLoop(mLogicLoopIndex);
+        mLogicScheduler.OnLogicLoop(mLogicLoopIndex);
     }
     public static void Quit()
     {

@@ -8,7 +8,7 @@ namespace CProj
     /// </summary>
     public class LogicScheduler
     {
-        public void OnLoginLoop(int loopIndex)
+        public void OnLogicLoop(int loopIndex)
         {
             if (GameMain.initActions.Count == 0)
             {
