@@ -59,7 +59,7 @@ public class UIBottomPanel : MonoBehaviour
     /// Ads are shown through the static UnityADSClass.ShowADS, and this instance is never read in
     /// this file.
     /// </summary>
-    UnityADSClass asd = new UnityADSClass();
+    UnityADSClass ads = new UnityADSClass();
 
     [Header("Perfab")]
 
@@ -813,12 +813,12 @@ public class UIBottomPanel : MonoBehaviour
             // The payout is total damage times 2 times the item's multiple, then normalised
             // against totalDamageIndex. Example: damage 500 with multiple 3 gives 3000 before
             // normalisation.
-            float a = GameMain.worldRoot.StatisticsBallDamage() * 2 * GameResInfo.instance.ShopInfo[index].multiple;
-            a = MathfExpand.AsForFloat(a, GameMain.worldRoot.totalDamageIndex);
+            float shopGold = GameMain.worldRoot.StatisticsBallDamage() * 2 * GameResInfo.instance.ShopInfo[index].multiple;
+            shopGold = MathfExpand.AsForFloat(shopGold, GameMain.worldRoot.totalDamageIndex);
             // The new index has to be written back before it is copied into the collect mask, so
             // the mask receives the index that matches the normalised value.
             GameMain.worldRoot.totalDamageIndex = MathfExpand.MathfForIndex;
-            GameMain.uiMain._CollectMask.m_ShopGold = a;
+            GameMain.uiMain._CollectMask.m_ShopGold = shopGold;
             GameMain.uiMain._CollectMask.m_ShopGoldIndex = GameMain.worldRoot.totalDamageIndex;
             GameMain.uiMain.SwitchCollectMask(true, true);
         }
