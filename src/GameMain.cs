@@ -637,8 +637,7 @@ public class GameMain : MonoBehaviour
     /// </summary>
     public int GetMathfIndex(int currentindex)
     {
-        int resultIndex = currentindex;
-        return resultIndex;
+        return currentindex;
     }
 
     /// <summary>

@@ -446,7 +446,7 @@ public class UIBottomPanel : MonoBehaviour
         // panel give (26 - 1080/340) / 2 * 340 = (26 - 3.18) / 2 * 340, about 3880. The formula
         // only holds while every item is _ItemWidth wide, and _ItemCount is only valid because
         // ReturnItemCount ran in the loop above.
-        float val = ((float)_ItemCount - (GameMain.uiMain._BottomPanelBody.rect.width / _ItemWidth)) / 2f * _ItemWidth;
+        float val = (_ItemCount - (GameMain.uiMain._BottomPanelBody.rect.width / _ItemWidth)) / 2f * _ItemWidth;
         _Content.anchoredPosition = new Vector2(val, _Content.anchoredPosition.y);
 
     }

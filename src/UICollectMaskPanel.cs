@@ -181,7 +181,7 @@ public class UICollectMaskPanel : MonoBehaviour
 				break;
 		}
 		string str = "click_offline_collect : Level-" + UserData.instance.level;
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent (str, (float)index);
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent (str, index);
 		UnityADSClass.ShowADS (2);
 
 		// Pays directly only when ads are removed; otherwise gold is granted elsewhere, outside
@@ -215,7 +215,7 @@ public class UICollectMaskPanel : MonoBehaviour
 	void DoubleCollectOnClick()
 	{
 		SetTimerTarGet (0);
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent ("click_offline_collectDouble", (float)UserData.instance.level);
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent ("click_offline_collectDouble", UserData.instance.level);
 		UnityADSClass.ShowADS (3);
 
 		if (UserData.instance.removeADS) {

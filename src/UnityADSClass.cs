@@ -7,9 +7,6 @@ public class UnityADSClass : MonoBehaviour {
 
 	public static bool m_ADSPlaying;
 
-	public UnityADSClass() {
-	}
-
 	/// <summary>
 	/// Removed ads and editor test mode skip the Android calls and grant the reward at once. Only
 	/// the real path sets m_ADSPlaying, and the payout methods clear it.
@@ -26,10 +23,8 @@ public class UnityADSClass : MonoBehaviour {
 				new UnityADSClass().GetADSReward(adPlace.ToString() + "_" + UnityEngine.Random.Range(1, 3));
 				return;
 			} else {
-				AndroidJavaClass jc;
-				AndroidJavaObject jo;
-				jc = new UnityEngine.AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				jo = jc.GetStatic<UnityEngine.AndroidJavaObject>("currentActivity");
+				AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 				jo.Call("isLoaded", adPlace);
 				jo.Call("showAds", adPlace);
 				jo.Dispose();

@@ -746,7 +746,7 @@ public class WorldRoot : MonoBehaviour
     public void ClickLevelUp()
     {
         _ClickLevel++;
-        _ClickDamage = _ClickLevel > 40 ? _ClickDamage * 1.1f : (float)_ClickLevel;
+        _ClickDamage = _ClickLevel > 40 ? _ClickDamage * 1.1f : _ClickLevel;
         _ClickDamage = MathfExpand.AsForFloat(_ClickDamage, _ClickDamageIndex);
         _ClickDamageIndex = MathfExpand.MathfForIndex;
 
