@@ -1,4 +1,4 @@
-// One test for each job of the jobs issue, played from the start of example/'s scene.
+// One test for each job of the game, played from the start of example/'s scene.
 using System;
 using System.Linq;
 using UnityEngine;
